@@ -1,0 +1,50 @@
+using Microsoft.Xna.Framework;
+
+namespace _Game
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        static void Main()
+        {
+            switch( GameSettings.game )
+            {
+                case GameSettings.Game.DeadWar:
+                {
+                    using( Game game = new DwGame() )
+                    {
+                        game.Run();
+                    }
+                }
+                break;
+                case GameSettings.Game.HalloweenScream:
+                {
+                    using( Game game = new HalloweenScreamGame() )
+                    {
+                        game.Run();
+                    }
+                }
+                break;
+                case GameSettings.Game.PirateAdventure:
+                {
+                    using( Game game = new PirateAdventureGame() )
+                    {
+                        game.Run();
+                    }
+                }
+                break;
+
+                case GameSettings.Game.ChristmasCarnage:
+                {
+                    using( Game game = new ChristmasCarnageMain() )
+                    {
+                        game.Run();
+                    }
+                }
+                break;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace _Core {
+
+    public enum AIOrder {
+        Follow,
+        Wait
+    }
+} // end of namespace _Core

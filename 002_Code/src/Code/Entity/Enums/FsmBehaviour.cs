@@ -1,0 +1,16 @@
+namespace _Core {
+
+    public enum FsmBehaviour {
+        DeadWarAlly,
+        DeadWarEnemy,
+
+        MoveTowardsNearestEntity,
+        MoveAccelerateTowardsNearestEntity,
+        MoveToRandomOnScreenLocation,
+        MoveToInterpolateRandomOnScreenLocation,
+
+        BounceInsideScreenBounds,
+
+        Max
+    }
+}

@@ -1,0 +1,20 @@
+namespace _Core {
+
+    public enum FsmEvent {
+
+        EnemyIdle,
+        EnemyMoveToAttackTarget,
+        EnemyAttackMelee,
+        EnemyAttackRanged,
+        EnemyProjectile,
+
+        AllyBehaviour,
+
+        MoveTowardsNearestEntity,
+        MoveAccelerateTowardsNearestEntity,
+        MoveToRandomOnScreenLocation,
+        MoveToInterpolateRandomOnScreenLocation,
+
+        Max
+    }
+}

@@ -1,0 +1,11 @@
+namespace _Core {
+
+    public enum UiColor {
+        Background,
+        Window,
+        Unhighlighted,
+        Highlighted,
+        Selected,
+        Disabled
+    }
+}

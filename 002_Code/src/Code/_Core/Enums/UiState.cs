@@ -1,0 +1,9 @@
+namespace _Core {
+
+    public enum UiState {
+        Unhighlighted,
+        Highlighted,
+        Selected,
+        Disabled
+    }
+}

@@ -1,0 +1,10 @@
+namespace _Core {
+    public enum MapLayer {
+        FloorTile,
+        WallTile,
+        Obstacle,
+        Shroud, 
+
+        Max
+    }
+} // end of namespace _Core

@@ -1,0 +1,6 @@
+namespace _Core
+{
+  public class Database : GenericContainer<string, IDatabase>
+  {
+  }
+}
