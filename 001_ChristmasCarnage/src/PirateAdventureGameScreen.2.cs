@@ -147,7 +147,7 @@ namespace _Game
 
         public bool HaveAShip()
         {
-            return !(playerStats[(int)PlayerStatType.Ship] == (int)ShipType.Max);
+            return !(playerStats[(int)PlayerStatType.ShipType] == (int)PirateAdventureShipType.Max);
         }
 
         public void UpdatePlayerStats(PlayerStatType type, int change)
@@ -355,7 +355,7 @@ namespace _Game
             this.gameLocation = PirateAdventureLocation.PortCrownStart;
             this.oceanMapLocation = PirateAdventureLocation.PortCrownStart;
             this.map = PirateAdventureMap.PortCrown;
-            if (ShipType.Max != (ShipType)this.playerStats[(int)PlayerStatType.Ship])
+            if (PirateAdventureShipType.Max != (PirateAdventureShipType)this.playerStats[(int)PlayerStatType.ShipType])
             {
                 this.AddText("You are in Port Crown harbor. Various ships are lining the harbor. Your ship, the \"Queen Anne's revenge\", is moored here.");
                 if (1 == this.playerStats[(int)PlayerStatType.Crew])

@@ -17,6 +17,7 @@ namespace _Game
         const int backgroundFadeTime = 75;
         const int ScrollingTextScreenFadeTime = 100;
 
+        const Buttons NorthButton = Buttons.Y, SouthButton = Buttons.A, EastButton = Buttons.B, WestButton = Buttons.X;
         const string successSound = "piano_chord_c_major_2";
         const string failureSound = "piano_chord_c_major_2";
         const string foundMirrorPieceSound = "piano_chord_c_major_2";

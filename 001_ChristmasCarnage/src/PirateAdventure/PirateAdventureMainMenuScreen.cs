@@ -114,7 +114,7 @@ namespace _Game
 
             {
                 entity = EntityFactory.CreateUIButton("ui_back", spriteSheet, UIHelper.ButtonToTextureName(Buttons.A), Temp.Vector2(Resolution.WidthHalf, Resolution.Height - Resolution.SafeAreaYOffset - 100), "       Ok", Buttons.A, Keys.A, new EventHandler(OnInitMainMenu), false, Color.Black, credits);
-                entity.UiState = UiState.Selected;
+                entity.UiState = UiState.Highlighted;
                 entityManagerCredits.Add(entity);
             }
         }

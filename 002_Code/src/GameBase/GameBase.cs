@@ -70,7 +70,7 @@ namespace _Core
             textureManager = new TextureManager(Content);
 
             graphics = new GraphicsDeviceManager(this);
-            graphics.PreferMultiSampling = true;
+            graphics.PreferMultiSampling = false; // no multisampled GL visual under Xvfb, where the games run
 
             resolution = new Resolution(ref graphics, Resolution.Width, Resolution.Height, true, Color.Black);
 

@@ -71,6 +71,9 @@ namespace _Core
             }
 
 			UpdateGamePad(gameTime);
+
+            LastKeyboardStates[(int)PlayerIndexPC] = CurrentKeyboardStates[(int)PlayerIndexPC];
+            CurrentKeyboardStates[(int)PlayerIndexPC] = Keyboard.GetState();
 		}
 
         public void UpdateGamePad(GameTime gameTime)
@@ -128,20 +131,21 @@ namespace _Core
         }
         public bool IsKeyPress(Keys key, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
-            playerIndex = controllingPlayer.Value;
+            playerIndex = controllingPlayer ?? PlayerIndexPC;
 
-            return false;
+            return CurrentKeyboardStates[(int)playerIndex].IsKeyDown(key);
         }
 
         public bool IsNewKeyPress(Keys key)
         {
-            return false;
+            PlayerIndex playerIndex;
+            return IsNewKeyPress(key, activePlayerIndex, out playerIndex);
         }
         public bool IsNewKeyPress(Keys key, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)
         {
-            playerIndex = controllingPlayer.Value;
+            playerIndex = controllingPlayer ?? PlayerIndexPC;
 
-            return false;
+            return CurrentKeyboardStates[(int)playerIndex].IsKeyDown(key) && LastKeyboardStates[(int)playerIndex].IsKeyUp(key);
         }
 
         public bool IsNewButtonPress(Buttons button)

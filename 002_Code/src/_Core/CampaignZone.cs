@@ -13,6 +13,9 @@ namespace _Core
             Unrevealed = 0,
             Revealed = 1,
             Completed = 2,
+            Hidden = Unrevealed,
+            Accessible = Revealed,
+            Unaccessible = Unrevealed,
         }
 
         // Content manager needs to see these variables for writing xml

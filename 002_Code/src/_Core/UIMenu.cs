@@ -46,6 +46,11 @@ namespace _Core
 
         #region Adding An Entry
 
+        public Entity Add(string text, EventHandler eventHandler, Texture2D texture)
+        {
+            return Add(text, eventHandler, texture, FontType.Default, 0);
+        }
+
         public Entity Add(string text, EventHandler eventHandler, Texture2D texture, FontType font)
         {
             return Add(text, eventHandler, texture, font, 0);

@@ -14,22 +14,12 @@ namespace _Game
 {
     internal partial class PirateAdventureGameScreen : GameScreen
     {
-        const string laughFemaleSound = "laugh_female";
 
-        public bool exitGame;
-        PirateAdventureMap map;
         
-        public List<PirateAdventureAction> actions = new List<PirateAdventureAction>();
-        PirateAdventureCharacter character;
 
-        public List<Ship> ships = new List<Ship>();
-        public List<int> playerStats = new List<int>();
 
-        int previousRandomChoice = default(int);
 
-        public List<Battle> battles = new List<Battle>();
 
-        public BattleEnemy battleEnemy;
 
         public void PortCrownTavernSpeakToLovesickSailor(object sender, EventArgs args)
         {

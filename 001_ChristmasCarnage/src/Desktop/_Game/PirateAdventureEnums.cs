@@ -295,5 +295,6 @@ namespace _Game
         ShipHullStrength,
         ShipSpeed,
         Max,
+        Booty = Gold,
     }
 }

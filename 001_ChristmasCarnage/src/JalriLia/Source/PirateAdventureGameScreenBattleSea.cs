@@ -196,7 +196,7 @@ namespace _Game
 			entityTheirCrewStrength.SetText("Enemy crew : " + enemyCrewStrength.ToString());
 			entityOurHullStrength.SetText("Your hull : " + gameScreen.playerStats[(int)PlayerStatType.ShipHullStrength].ToString());
 			entityTheirHullStrength.SetText("Enemy hull : " + enemyHullStrength.ToString());
-			entityOurNumCannons.SetText("Your cannons : " + gameScreen.playerStats[(int)PlayerStatType.NumCannons].ToString());
+			entityOurNumCannons.SetText("Your cannons : " + gameScreen.playerStats[(int)PlayerStatType.ShipNumCannons].ToString());
 			entityTheirNumCannons.SetText("Enemy cannons : " + enemyNumCannons.ToString());
 		}
 
@@ -391,7 +391,7 @@ namespace _Game
 			int casualties = (int)(fCasualties * ourCasualtiesMultiplier);
 			gameScreen.UpdatePlayerStats(PlayerStatType.ShipHullStrength, -casualties);
 
-			theirCasualties = (int)(gameScreen.playerStats[(int)PlayerStatType.NumCannons] * theirCasualtiesMultiplier);
+			theirCasualties = (int)(gameScreen.playerStats[(int)PlayerStatType.ShipNumCannons] * theirCasualtiesMultiplier);
 			if (theirCasualties > enemyCrewStrength)
 			{
 				theirCasualties = enemyCrewStrength;
@@ -597,7 +597,7 @@ namespace _Game
 
 		bool GetEnemyHasSurrendered()
 		{
-			return enemyNumCannons * 2 < gameScreen.playerStats[(int)PlayerStatType.NumCannons];
+			return enemyNumCannons * 2 < gameScreen.playerStats[(int)PlayerStatType.ShipNumCannons];
 		}
 
 		public void RequestSurrender(Object sender, EventArgs args)

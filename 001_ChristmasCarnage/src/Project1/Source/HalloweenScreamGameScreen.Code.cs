@@ -6,15 +6,8 @@ namespace _Game
 {
     partial class HalloweenScreamGameScreen : GameScreen
     {
-        const string successSound = "piano_chord_c_major_2";
-        const string catacombsTexture = "catacombs_skulls";
-        const string savegameLocationCastle = "savegameLocationCastle";
 
-        public bool isAVampire;
-        string mapName;
 
-        public List<Action> actions;
-        public string savegameLocation;
 
         public void TavernSpeakToMan(object sender, System.EventArgs args)
         {

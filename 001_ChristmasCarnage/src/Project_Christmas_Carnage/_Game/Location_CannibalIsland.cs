@@ -136,7 +136,6 @@ namespace _Game
             AddChoice("Continue", Buttons.A, new EventHandler(CannibalIslandTemple1));
         }
 
-        private const string maleScreamSound = "human_scream_pain_male";
         public void CannibalIslandTemple1ExaminePushButton1(object sender, EventArgs args)
         {
             AddAction(PirateAdventureAction.CannibalIslandButton1Pushed);

@@ -45,7 +45,6 @@ namespace _Game
         }
         
 
-        private const string poopDeckSound = "i_was_on_the_poop_deck";
         public void GhostShip13(object sender, EventArgs args)
         {
             GameBase.ptr.AudioManager.PlaySound(poopDeckSound);

@@ -11,13 +11,8 @@ namespace _Game
     {
         #region Variables
 
-        private PirateAdventureMap map;
-        public List<PirateAdventureAction> actions;
 
-        public PirateAdventureLocation gameLocation;
-        public PirateAdventureLocation oceanMapLocation;
 
-        public BattleEnemy battleEnemy;
 
         #endregion
     }

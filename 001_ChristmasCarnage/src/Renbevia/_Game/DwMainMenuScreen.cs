@@ -97,7 +97,7 @@ namespace _Game
 		public override void OnEnter()
 		{
 			base.OnEnter();
-			continueCampaignMenuEntry.UiState = GameBase.ptr.Storage.FileExists(Campaign.FileName()) ? UiState.Normal : UiState.Disabled;
+			continueCampaignMenuEntry.UiState = GameBase.ptr.Storage.FileExists(Campaign.FileName()) ? UiState.Unhighlighted : UiState.Disabled;
 		}
 		public override ScreenType Type()
 		{

@@ -108,7 +108,7 @@ namespace _Game
                             UIHelper.ButtonToTextureName(Buttons.A),
                                     Temp.Vector2(Resolution.WidthHalf + 300, Resolution.Height - Resolution.SafeAreaYOffset - 70),
                                             "       Continue", Buttons.A, Keys.A, OnStartGame);
-                    entity.UiState = UiState.Inactive;
+                    entity.UiState = UiState.Highlighted;
                     entity.FadeIn(250);
 
                     entityManager.Add(entity);

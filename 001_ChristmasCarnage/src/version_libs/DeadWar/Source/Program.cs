@@ -7,8 +7,11 @@ namespace _Game
         /// <summary>
         /// The main entry point for the application.
         /// </summary>
-        static void Main()
+        static void Main(string[] args)
         {
+            if (args.Length > 0)
+                GameSettings.game = (GameSettings.Game)System.Enum.Parse(typeof(GameSettings.Game), args[0]);
+
             switch( GameSettings.game )
             {
                 case GameSettings.Game.DeadWar:

@@ -5,6 +5,10 @@ namespace _Core {
         InProgress,
         Won,
         Starved,
-        Exited
+        Exited,
+        PlayerWon = Won,
+        PlayerDead = Starved,
+        PlayerAborted = Exited,
+        Finish = Exited
     } // end of enum CampaignState
 } // end of namespace _Core

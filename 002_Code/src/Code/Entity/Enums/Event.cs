@@ -17,7 +17,13 @@ namespace _Core {
 
         OnKilled,
         OnLoseHP,
+
+        EnterKeyDown,
+        OnClick = OnSelected,
+        OnPressed = OnSelected,
+        OnTap = OnSelected,
+        Updated = OnSelected,
         
-        Max
+        Max = EnterKeyDown + 1
     }
 } // end of namespace _Core

@@ -4,6 +4,7 @@ namespace _Core {
         OnFinishDie,
         OnFinishBounce,
         OnFinishRepeat,
-        OnFinishStop
+        OnFinishStop,
+        Finish = OnFinishStop
     }
 } // end of namespace _Core

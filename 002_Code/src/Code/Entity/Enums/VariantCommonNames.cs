@@ -141,6 +141,19 @@ namespace _Core {
 
         rangedFire,
 
-        AIOrder
+        AIOrder,
+
+        BonusScore,
+        TimeToLive,
+        MONEY,
+        NAME,
+        DESCRIPTION,
+        KEY,
+        livesLost,
+        enemiesCaptured,
+        firingDelay,
+        TurnsSinceLastSupplies,
+        Supplies,
+        Morale
     }
 } // end of namespace _Core

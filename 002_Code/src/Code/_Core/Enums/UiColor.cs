@@ -6,6 +6,19 @@ namespace _Core {
         Unhighlighted,
         Highlighted,
         Selected,
-        Disabled
+        Disabled,
+        Primary,
+        Secondary,
+        Tertiary,
+        Font,
+        Error,
+        Grey,
+        TEXT_COLOR_BLUE,
+        TEXT_COLOR_DARK_GRAY,
+        TEXT_COLOR_MEDIUM_GRAY,
+        MENU_FONT_COLOR_NORMAL,
+        SAVE_MENU_TEXT_COLOR_RELEASED,
+        Highlight = Highlighted,
+        Hilight = Highlighted
     }
 }

@@ -29,7 +29,32 @@ namespace _Core {
         
         McaIntro,
 
-        Unknown
+        Unknown,
+
+        Title,
+        Base,
+        Popup,
+        Cutscene,
+        GameScreen,
+        HalloweenScreamScrollingTextScreen,
+        HSToddlerMinigame_WhackOAbomination,
+        MainGame,
+        MapNavigation,
+        PirateAdventureText,
+        SecondLayer,
+        Play = Battle,
+        BattleTactical = Battle,
+        ChristmasCarnageOptions = Battle,
+        DwCampaignScreen = Map,
+        DwMainMenuScreen = MainMenu,
+        SCREEN_TYPE_FRONT_END = MainMenu,
+        DwOptions = Options,
+        SHOP = CampaignShop,
+        Shop = CampaignShop,
+        LOGO = CompanyLogo,
+        DwCampaignEvent = CampaignEvent,
+        ChristmasCarnageCampaignResult = CampaignResults,
+        PirateAdventureSeaBattle = PirateAdventureBattleSea
     }
 
     internal interface IUpdateable {

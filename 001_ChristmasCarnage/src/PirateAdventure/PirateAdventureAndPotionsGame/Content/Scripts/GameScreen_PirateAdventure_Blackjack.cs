@@ -7,6 +7,12 @@ using _Core;
 
 namespace _Game
 {
+	// the card-back column of each venue; the other venues pass 0 (Port Crown) and 1 (Port Scumm)
+	internal static class PirateAdventureGameScreenBlackjackState
+	{
+		public const int PortSpiceTavern = 2;
+	}
+
 	internal class PirateAdventureGameScreenBlackjack : GameScreen
 	{
 		private enum State

@@ -65,6 +65,16 @@ namespace _Core
 			return entity;
 		}
 
+		public static Entity CreateSprite(string key, SpriteSheet spriteSheet, string textureName, Vector2 position)
+		{
+			return CreateSprite(key, spriteSheet, textureName, position, 0);
+		}
+
+		public static Entity CreateText(string key, FontType fontType, Vector2 position, string str, Color color, Vector2 offset)
+		{
+			return CreateText(key, fontType, position, str, color, offset, TextProperties.JustifiedLeft);
+		}
+
 		public static Entity CreateText(string key, FontType fontType, Vector2 position, string str, Color color, Vector2 offset, TextProperties properties)
 		{
 			Entity entity = CreateSprite(key, position);
@@ -253,6 +263,16 @@ namespace _Core
 			return entity;
 		}
 
+		public static Entity CreateUIButton(string name, SpriteSheet spriteSheet, String textureName, Vector2 position, String text, Buttons button, Keys key, EventHandler eventHandler)
+		{
+			return CreateUIButton(name, spriteSheet, textureName, position, text, button, key, eventHandler, false, Color.Black, FontType.Default, Vector2.Zero, GameBase.ptr.InputState.ActivePlayerIndex());
+		}
+
+		public static Entity CreateUIButton(string name, SpriteSheet spriteSheet, String textureName, Vector2 position, String text, Buttons button, Keys key, EventHandler eventHandler, bool IsMapInhabitant, Color color)
+		{
+			return CreateUIButton(name, spriteSheet, textureName, position, text, button, key, eventHandler, IsMapInhabitant, color, FontType.Default, Vector2.Zero, GameBase.ptr.InputState.ActivePlayerIndex());
+		}
+
 		public static Entity CreateUIButton(
 			string name,
 			SpriteSheet spriteSheet,
@@ -377,6 +397,7 @@ namespace _Core
 
 			entity.Flags.Set(EntityFlag.IsMapInhabitant, IsMapInhabitant);
 			entity.Add(new EventOnButtonPressComponent(entity, button, Event.OnSelected, playerIndex));
+			entity.Add(new EventOnKeyPressComponent(entity, key, Event.OnSelected));
 			entity.AddEvent(Event.OnSelected, eventHandler);
 
 			return entity;
@@ -401,6 +422,7 @@ namespace _Core
 
 			entity.Flags.Set(EntityFlag.IsMapInhabitant, IsMapInhabitant);
 			entity.Add(new EventOnButtonPressComponent(entity, button, Event.OnSelected, playerIndex));
+			entity.Add(new EventOnKeyPressComponent(entity, key, Event.OnSelected));
 			entity.AddEvent(Event.OnSelected, eventHandler);
             entity.Add(new DrawTextComponent(entity, font, text, color, Temp.Vector2(0f, 0f), TextProperties.JustifiedLeft));
 
