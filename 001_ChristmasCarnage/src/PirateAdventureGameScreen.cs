@@ -117,16 +117,17 @@ namespace _Game
 
         public PirateAdventureGameScreen(bool _debug, PirateAdventureDifficulty _difficulty)
         {
+            difficulty = _difficulty;
             Initialise();
             debug = _debug;
             gameLocation = PirateAdventureLocation.PortCrownHarbourE;
             oceanMapLocation = PirateAdventureLocation.PortCrownStart;
-            difficulty = _difficulty;
             portCrownHarborEVisited = false;
         }
 
         public PirateAdventureGameScreen(PirateAdventureStorage storage)
         {
+            difficulty = storage.difficulty;
             Initialise();
             gameLocation = storage.gameLocation;
             oceanMapLocation = storage.gameLocation;
@@ -136,7 +137,6 @@ namespace _Game
             {
                 battles[i].strength = storage.battlesStrength[i];
             }
-            difficulty = storage.difficulty;
             portCrownHarborEVisited = true;
         }
 

@@ -479,7 +479,7 @@ namespace _Game
         public override void OnEnter()
         {
             base.OnEnter();
-            GameBase.ptr.Storage.Read(storage, GameBase.ptr.storageContainerName());
+            GameBase.ptr.Storage.Read(storage = new ChristmasCarnageStorage(), GameBase.ptr.storageContainerName());
             GameBase.ptr.BloomManager.Active = false;
             GameBase.ptr.Resolution.SetBackgroundColor(Color.Blue);
             if (entityManagerStart.Count == 0)

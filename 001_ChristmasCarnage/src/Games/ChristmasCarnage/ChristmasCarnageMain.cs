@@ -10,14 +10,6 @@ namespace _Game
 	
 	public class ChristmasCarnageMain : GameBase
 	{		
-		public ChristmasCarnageMain()
-		{
-			if (InputState.AnyControllerButtonPress(Buttons.Back))
-			{
-				GameSettings.simulatedTrialMode = true;
-				Guide.SimulateTrialMode = true;
-			}
-		}
 
 		protected override void initGameSettings()
 		{
@@ -112,6 +104,12 @@ namespace _Game
 
 		protected override void Initialize()
 		{
+			// "Back" held whilst the game starts: the pads are known once the platform has read its first events, just before Initialize
+			if (InputState.AnyControllerButtonPress(Buttons.Back))
+			{
+				GameSettings.simulatedTrialMode = true;
+				Guide.SimulateTrialMode = true;
+			}
 			base.Initialize();
 		}
 

@@ -388,7 +388,7 @@ namespace _Game
 				ourCasualties = gameScreen.playerStats[(int)PlayerStatType.Crew] - gameScreen.minCrewToFight;
 			}
 			float fCasualties = 0.25f;
-			int casualties = (int)(fCasualties * ourCasualtiesMultiplier);
+			int casualties = (int)(fCasualties * ourCasualties);
 			gameScreen.UpdatePlayerStats(PlayerStatType.ShipHullStrength, -casualties);
 
 			theirCasualties = (int)(gameScreen.playerStats[(int)PlayerStatType.ShipNumCannons] * theirCasualtiesMultiplier);
@@ -401,7 +401,7 @@ namespace _Game
 			{
 				enemyCrewStrength = 0;
 			}
-			casualties = (int)(fCasualties * theirCasualtiesMultiplier);
+			casualties = (int)(fCasualties * theirCasualties);
 			enemyHullStrength -= casualties;
 			if (enemyHullStrength < 0)
 			{

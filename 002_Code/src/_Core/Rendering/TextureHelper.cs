@@ -17,6 +17,7 @@ namespace _Core
 
         public static Texture2D CopyFrom(Texture2D source, Rectangle region)
         {
+            region = Rectangle.Intersect(region, source.Bounds); // a placeholder may be smaller than the art the caller crops
             Texture2D texture = new Texture2D(source.GraphicsDevice, region.Width, region.Height);
             Color[] data = new Color[region.Width * region.Height];
             source.GetData(0, region, data, 0, data.Length);

@@ -171,24 +171,24 @@ namespace _Game
 
       bool canUpgrade = itemOwned && ( money >= campaign.variants.GetInt( "upgrade_cost" ) );
 
-      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.DAMAGE, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
+      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Damage, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
       menu.Get( 3 ).UiState = canUpgrade ? UiState.ACTIVE : UiState.HIDDEN;
-      menu.Get( 3 ).SetText( "Upgrade : damage : (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.DAMAGE, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")" );
+      menu.Get( 3 ).SetText( "Upgrade : damage : (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Damage, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")" );
 
       canUpgrade = itemOwned && ( money >= campaign.variants.GetInt( "upgrade_cost" ) );
-      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.AMMO_CAPACITY, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
+      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Ammo_Capacity, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
       menu.Get( 4 ).UiState = canUpgrade ? UiState.ACTIVE : UiState.HIDDEN;
-      menu.Get( 4 ).SetText( "Upgrade : Ammo capacity : (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.AMMO_CAPACITY, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")" );
+      menu.Get( 4 ).SetText( "Upgrade : Ammo capacity : (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Ammo_Capacity, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")" );
 
       canUpgrade = itemOwned && ( money >= campaign.variants.GetInt( "upgrade_cost" ) );
-      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.RATE_OF_FIRE, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
+      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Rate_Of_Fire, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
       menu.Get( 5 ).UiState = canUpgrade ? UiState.ACTIVE : UiState.HIDDEN;
-      menu.Get( 5 ).SetText( "Upgrade : Rate of fire : (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.RATE_OF_FIRE, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")"  );
+      menu.Get( 5 ).SetText( "Upgrade : Rate of fire : (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Rate_Of_Fire, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")"  );
 
       canUpgrade = itemOwned && ( money >= campaign.variants.GetInt( "upgrade_cost" ) );
-      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.RELOAD_TIME, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
+      canUpgrade = canUpgrade && campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Reload_Time, currentItem.GetString( VariantCommonNames.KEY ) ) ) < campaign.variants.GetInt( "max_upgrades" );
       menu.Get( 6 ).UiState = canUpgrade ? UiState.ACTIVE : UiState.HIDDEN;
-      menu.Get( 6 ).SetText( "Upgrade : Reload time: (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.RELOAD_TIME, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")" );
+      menu.Get( 6 ).SetText( "Upgrade : Reload time: (" + campaign.variants.GetInt( Campaign.UpgradeVariantKey( WeaponUpgrade.Reload_Time, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) ) + "/" + campaign.variants.GetInt( "max_upgrades" ) + ")" );
     }
 
     void UpdateMoney( int change )
@@ -217,19 +217,19 @@ namespace _Game
     public void OnBuyAmmoEvent( object sender, EventArgs args )
     {
       UpdateMoney( -GetCurrentItem().GetInt( "moneyToBuyAmmoClip" ) );
-      campaign.variants.Get( "inventory_" + GetCurrentItem().GetString( "ammo_key" ) ).Add( GetCurrentItem().GetInt( WeaponUpgrade.AMMO_CAPACITY.ToString() ) );
+      campaign.variants.Get( "inventory_" + GetCurrentItem().GetString( "ammo_key" ) ).Add( GetCurrentItem().GetInt( WeaponUpgrade.Ammo_Capacity.ToString() ) );
       UpdateMenuButtons();
     }
 
     public void OnUpgradeDamageEvent( object sender, EventArgs args )
     {
       // Upgrade base damage done by weapon
-      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.DAMAGE, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
+      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.Damage, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
       upgradeLevel.Add( 1 );
 
       UpdateMoney( -campaign.variants.GetInt( "upgrade_cost" ) );
 
-      GetCurrentItem().Get( WeaponUpgrade.DAMAGE.ToString() ).Add( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.DAMAGE.ToString() ) ) );
+      GetCurrentItem().Get( WeaponUpgrade.Damage.ToString() ).Add( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.Damage.ToString() ) ) );
 
       UpdateMenuButtons();
       
@@ -238,12 +238,12 @@ namespace _Game
     public void OnUpgradeAmmoCapacityEvent( object sender, EventArgs args )
     {
       // Upgrade base ammo capacity.
-      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.AMMO_CAPACITY, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
+      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.Ammo_Capacity, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
       upgradeLevel.Add( 1 );
 
       UpdateMoney( -campaign.variants.GetInt( "upgrade_cost" ) );
 
-      GetCurrentItem().Get( WeaponUpgrade.AMMO_CAPACITY.ToString() ).Add( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.AMMO_CAPACITY.ToString() ) ) );
+      GetCurrentItem().Get( WeaponUpgrade.Ammo_Capacity.ToString() ).Add( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.Ammo_Capacity.ToString() ) ) );
 
       UpdateMenuButtons();
     }
@@ -251,12 +251,12 @@ namespace _Game
     public void OnUpgradeRateOfFireEvent( object sender, EventArgs args )
     {
       // Upgrade rate of fire
-      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.RATE_OF_FIRE, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
+      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.Rate_Of_Fire, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
       upgradeLevel.Add( 1 );
 
       UpdateMoney( -campaign.variants.GetInt( "upgrade_cost" ) );
 
-      GetCurrentItem().Get( WeaponUpgrade.RATE_OF_FIRE.ToString() ).Subtract( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.RATE_OF_FIRE.ToString() ) ) );
+      GetCurrentItem().Get( WeaponUpgrade.Rate_Of_Fire.ToString() ).Subtract( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.Rate_Of_Fire.ToString() ) ) );
 
       UpdateMenuButtons();
     }
@@ -264,12 +264,12 @@ namespace _Game
     public void OnUpgradeReloadTimeEvent( object sender, EventArgs args )
     {
       // Upgrade reload time
-      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.RELOAD_TIME, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
+      Variant upgradeLevel = campaign.variants.Get( Campaign.UpgradeVariantKey( WeaponUpgrade.Reload_Time, GetCurrentItem().GetString( VariantCommonNames.KEY ) ) );
       upgradeLevel.Add( 1 );
 
       UpdateMoney( -campaign.variants.GetInt( "upgrade_cost" ) );
 
-      GetCurrentItem().Get( WeaponUpgrade.RELOAD_TIME.ToString() ).Subtract( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.RELOAD_TIME.ToString() ) ) );
+      GetCurrentItem().Get( WeaponUpgrade.Reload_Time.ToString() ).Subtract( campaign.UpgradeValueToAdd( GetCurrentItem().GetInt( WeaponUpgrade.Reload_Time.ToString() ) ) );
 
       UpdateMenuButtons();
     }

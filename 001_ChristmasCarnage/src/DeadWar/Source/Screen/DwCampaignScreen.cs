@@ -94,7 +94,7 @@ namespace _Game
             int level = campaign.variants.GetInt( Campaign.UpgradeVariantKey( upgrade, weaponKey ) );
             while( level-- > 0 )
             {
-                variantContainer.Get( upgrade.ToString() ).Add( campaign.UpgradeValueToAdd( variantContainer.GetInt(upgrade.ToString()) ) );
+                variantContainer.Get( upgrade.ToString() ).Add( ( WeaponUpgrade.Rate_Of_Fire == upgrade || WeaponUpgrade.Reload_Time == upgrade ? -1 : 1 ) * campaign.UpgradeValueToAdd( variantContainer.GetInt(upgrade.ToString()) ) );
             }
         }
 
@@ -108,10 +108,10 @@ namespace _Game
                 {
                     weaponVariantContainer = ( GameBase.ptr.Database.Get( VariantDB.key ) as VariantDB ).Get( kvp.Key );
 
-                    applyWeaponUpgrade( WeaponUpgrade.Capacity, weaponVariantContainer, kvp.Key );
-                    applyWeaponUpgrade( WeaponUpgrade.ReloadSpeed, weaponVariantContainer, kvp.Key );
-                    applyWeaponUpgrade( WeaponUpgrade.ShotSpeed, weaponVariantContainer, kvp.Key );
-                    applyWeaponUpgrade( WeaponUpgrade.Spread, weaponVariantContainer, kvp.Key );
+                    applyWeaponUpgrade( WeaponUpgrade.Ammo_Capacity, weaponVariantContainer, kvp.Key );
+                    applyWeaponUpgrade( WeaponUpgrade.Reload_Time, weaponVariantContainer, kvp.Key );
+                    applyWeaponUpgrade( WeaponUpgrade.Rate_Of_Fire, weaponVariantContainer, kvp.Key );
+                    applyWeaponUpgrade( WeaponUpgrade.Damage, weaponVariantContainer, kvp.Key );
                 }
             }
         }

@@ -4,14 +4,6 @@ namespace _Core {
         Damage,
         Ammo_Capacity,
         Rate_Of_Fire,
-        Reload_Time,
-        DAMAGE,
-        AMMO_CAPACITY,
-        RATE_OF_FIRE,
-        RELOAD_TIME,
-        Capacity,
-        ReloadSpeed,
-        ShotSpeed,
-        Spread
+        Reload_Time
     }
 }

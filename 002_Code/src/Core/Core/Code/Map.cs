@@ -93,7 +93,7 @@ namespace _Core
         [ContentSerializerIgnore]
         private Entity entityInteractive;
         [ContentSerializerIgnore]
-        private UIButtonInputHandler entityFloatingUIButton = new UIButtonInputHandler(FontType.Small);
+        private UIButtonInputHandler entityFloatingUIButton;
 
 
 
@@ -187,6 +187,7 @@ namespace _Core
             spriteSheetDefault = spriteSheetDB.Get("default");
 
             playerPointer = _playerPointer;
+            entityFloatingUIButton = new UIButtonInputHandler(FontType.Small);
             AddEntities();
             SetMapWallTileElements();
             InitMiniMap();
@@ -1178,6 +1179,7 @@ namespace _Core
 
                 if (!previousPlayerMapTilePosition.Equals(playerPointer.e.PositionTile))
                 {
+                    entityFloatingUIButton.Remove(); // the prompt of the tile left behind
                     cachedPositionsToRevealOnPlayerTile = GetCachedPositionsToReveal(playerPointer.e.PositionTile);
                     if (cachedPositionsToRevealOnPlayerTile != null)
                         interactionPosition = playerPointer.e.Position;
@@ -1713,7 +1715,7 @@ namespace _Core
         {
             if (entityInteractive != null)
             {
-                Entity owner = (sender as EventHandlerComponent).EntityOwner;
+                Entity owner = playerPointer.e;
                 if (owner.HasWeapon())
                     owner.AddAmmo(500);
                 entityInteractive.FadeAndDie(1000);

@@ -72,6 +72,7 @@ namespace _Core
         {
             Entity player = EntityFactory.Create(playerKey, Vector2.Zero, 0.0f, Vector2.Zero);
             player.Add(new WeaponsComponent(player));
+            player.SetSpeed(player.Speed); // Map.HandleInput steers the player with SetDirection
 
             // the weapons bought for the campaign, and the ammo bought for them
             foreach (KeyValuePair<string, VariantContainer> kvp in (GameBase.ptr.Database.Get(VariantDB.key) as VariantDB))

@@ -135,8 +135,8 @@ namespace _Core
                         numBulletsToReload = Math.Max(availableAmmo, 0);
                     }
 
-                    ammoInClip = numBulletsToReload;
-                    ammo[currentWeaponIndex] -= ammoInClip;
+                    ammoInClip += numBulletsToReload;
+                    ammo[currentWeaponIndex] -= numBulletsToReload;
                 }
             }
             else
@@ -225,7 +225,6 @@ namespace _Core
 
         public void FireWeapon( List<Entity> targets )
         {
-            ammo[currentWeaponIndex]--; // ammo for that weapon
             ammoInClip--;
 
             // Visual effect
