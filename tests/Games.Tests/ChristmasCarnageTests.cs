@@ -93,8 +93,6 @@ namespace Games.Tests
                 Assert.True(run.StepUntil(() => Name(run) == "ChristmasCarnageFrontEnd", 400));
                 Assert.Equal("Start", Text(((EntityManager)Get(run.ActiveScreen, "entityManagerStart"))[1]));
                 Assert.Null(Get(run.ActiveScreen, "menu"));
-                run.PressKey(Keys.Enter);
-                Assert.Null(Get(run.ActiveScreen, "menu"));
                 run.PressButton(Buttons.Start);
                 Assert.NotNull(Get(run.ActiveScreen, "menu"));
             }

@@ -131,6 +131,7 @@ namespace _Game
     void InitBattleFinishedMessage(string text)
     {
       battleFinishedEntity = EntityFactory.CreateText("battleFinishedEntity", FontType.Title, Temp.Vector2(Resolution.WidthHalf, Resolution.HeightHalf), text, Color.Black);
+      battleFinishedEntity.HitPoints = 1; // the delayed event runs only while its owner is alive
       battleFinishedEntity.AddDelayedEvent(3000, 1, Event.EnterKeyDown, EventArgs.Empty, OnBattleFinished);
       battleFinishedEntity.Add(new EventOnButtonPressComponent(battleFinishedEntity, Buttons.A, Event.EnterKeyDown));
       battleFinishedEntity.Add(new EventOnKeyPressComponent(battleFinishedEntity, Keys.Enter, Event.EnterKeyDown));

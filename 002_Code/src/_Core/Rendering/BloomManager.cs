@@ -21,7 +21,7 @@ namespace _Core
             { 0.5f,  1f,    1f },
         };
 
-        static readonly BlendState subtractBlend = new BlendState
+        readonly BlendState subtractBlend = new BlendState
         {
             ColorBlendFunction = BlendFunction.ReverseSubtract,
             ColorSourceBlend = Blend.One,
@@ -30,7 +30,7 @@ namespace _Core
             AlphaDestinationBlend = Blend.One,
         };
 
-        static readonly BlendState addBlend = new BlendState
+        readonly BlendState addBlend = new BlendState
         {
             ColorSourceBlend = Blend.One,
             ColorDestinationBlend = Blend.One,
