@@ -143,6 +143,9 @@ namespace Games.Tests
                     run.Screens.ConvertAll(s => s.GetType().Name.Replace("HalloweenScream", "")));
                 run.PressKey(Keys.A);
                 Assert.StartsWith("October 20th", Page(run));
+                Assert.True(run.StepUntil(() => (bool)Get(run.ActiveScreen, "createdClickThroughIcon"), 2 * Second));
+                // the Continue label is white, as the page's text, on the black page
+                Assert.Equal(Color.White, Part(Manager(run.ActiveScreen, "entityManager").Find(e => e.Name == "start"), "DrawTextComponentLookup", "color"));
                 NextPage(run);
                 Assert.StartsWith("October 31st", Page(run));
                 NextPage(run);

@@ -141,6 +141,9 @@ namespace Games.Tests
                 Assert.Equal(PirateAdventureDifficulty.Hard, Get(game, "difficulty"));
                 Assert.Equal(14, Battles(game)[0].strength);
                 Assert.Equal(new[] { "Continue" }, Choices(game));
+                // the parchment behind the black text is cropped to the whole text
+                Vector2 size = GameBase.ptr.FontManager.Get(FontType.Default_36).MeasureString(Text(Manager(game, "entityManagerText").Find(e => e.Name == "text")));
+                Assert.Equal(new Point((int)size.X + 30, (int)size.Y + 30), Texture(Manager(game, "entityManagerText").Find(e => e.Name == "text_background")).Bounds.Size);
             }
         }
 

@@ -265,7 +265,7 @@ namespace _Core
 
 		public static Entity CreateUIButton(string name, SpriteSheet spriteSheet, String textureName, Vector2 position, String text, Buttons button, Keys key, EventHandler eventHandler)
 		{
-			return CreateUIButton(name, spriteSheet, textureName, position, text, button, key, eventHandler, false, Color.Black, FontType.Default, Vector2.Zero, GameBase.ptr.InputState.ActivePlayerIndex());
+			return CreateUIButton(name, spriteSheet, textureName, position, text, button, key, eventHandler, false, Color.White, FontType.Default, Vector2.Zero, GameBase.ptr.InputState.ActivePlayerIndex());
 		}
 
 		public static Entity CreateUIButton(string name, SpriteSheet spriteSheet, String textureName, Vector2 position, String text, Buttons button, Keys key, EventHandler eventHandler, bool IsMapInhabitant, Color color)
