@@ -397,7 +397,7 @@ namespace _Game
             UpdateBackground("monastary_2");
             AddText("You are at an abandoned monastery which looks as though it hasn't been occupied for many years. The place is partly demolished and overgrown, and there's a disheveled graveyard nearby.");
             AddChoice("Search building", Buttons.Y, SkullIsland01MonasterySearch);
-            AddChoice("Search graveyard", Buttons.Y, SkullIsland01MonasterySearchGraveyard);
+            AddChoice("Search graveyard", Buttons.X, SkullIsland01MonasterySearchGraveyard);
             AddChoice("Go south", Buttons.A, SkullIsland02Woodland);
         }
         public void SkullIsland01MonasterySearchGraveyard(object sender, EventArgs args)
