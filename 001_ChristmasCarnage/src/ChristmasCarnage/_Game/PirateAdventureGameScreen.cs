@@ -177,7 +177,7 @@ namespace _Game
             UpdateBackground("fort4");
 
             AddText("You are in the fort tower, which gives you a magnificent view of the harbor and town beyond. Looking to the south you can glimpse the governor's mansion on top of a hill. To the north is the azure Caribbean ocean stretching off to the horizon.");
-            AddChoice("Speak to lookout", Buttons.A, new EventHandler(PortCrownFortTowerSpeakToLookout));
+            AddChoice("Speak to lookout", Buttons.X, new EventHandler(PortCrownFortTowerSpeakToLookout));
             AddChoice("Go down to courtyard", Buttons.A, new EventHandler(PortCrownFortCourtyard));
         }
 
