@@ -183,8 +183,8 @@ namespace _Game
           case PowerUp.TripleFire:
             CreateProjectile("player_projectile", dir);
             float triRot = MathHelper.ToRadians(0.25f);
-            CreateProjectile("player_projectile", SpatialHelper.Rotated(dir, entity.Position, triRot));
-            CreateProjectile("player_projectile", SpatialHelper.Rotated(dir, entity.Position, -triRot));
+            CreateProjectile("player_projectile", SpatialHelper.Rotated(dir, Vector2.Zero, triRot));
+            CreateProjectile("player_projectile", SpatialHelper.Rotated(dir, Vector2.Zero, -triRot));
             break;
           case PowerUp.LaserFire:
             CreateProjectile("player_laser_projectile", dir);
