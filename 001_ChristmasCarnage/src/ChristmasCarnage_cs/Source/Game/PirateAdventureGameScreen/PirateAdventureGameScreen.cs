@@ -26,7 +26,7 @@ namespace _Game
                     "I am a keen debater in this forum, but I only wish I had a fashionable bag in which to carry all my notes. Can you get me one? I will make it worth your while ...");
                 if (actions.Contains(PirateAdventureAction.FoundSnakeskinBag))
                 {
-                    AddChoice("Give her bag", Buttons.A, IsleOfTheAmazoniansForumSpeakToGirlSuccess);
+                    AddChoice("Give her bag", Buttons.Y, IsleOfTheAmazoniansForumSpeakToGirlSuccess);
                 }
             }
 
