@@ -34,6 +34,10 @@ namespace _Game
 			this.FontManager.Add("fonts/FontLarge");
 			this.FontManager.Add("fonts/FontMcaLarge");
 			this.FontManager.Add("fonts/FontMcaSmall");
+			this.FontManager.Add("fonts/FontXmasVerySmall");
+			this.FontManager.Add("fonts/FontXmasSmall");
+			this.FontManager.Add("fonts/FontXmasLarge");
+			this.FontManager.Add("fonts/FontXmasVeryLarge");
 		}
 		
         protected override void LoadAudio()
