@@ -557,6 +557,11 @@ namespace _Game
 			}
 		}
 
+		private int BestScore(int scoreAceIsOne, int scoreAceIsEleven)
+		{
+			return (scoreAceIsEleven != scoreAceIsOne && scoreAceIsOne + 10 <= PirateAdventureGameScreenBlackjack.MaxCardsValue) ? scoreAceIsOne + 10 : scoreAceIsOne;
+		}
+
 		void UpdateRules()
 		{
 			// only process these rules during the player and dealer turn states
@@ -577,15 +582,13 @@ namespace _Game
 					state = State.GameWon;
 					stateTime = PirateAdventureGameScreenBlackjack.StateTimeDelayInMS;
 				}
-				else if( this.dealerScoreAceIsEleven <= PirateAdventureGameScreenBlackjack.MaxCardsValue 
-					&& this.dealerScoreAceIsEleven > this.playerScoreAceIsOne 
-					&& this.dealerScoreAceIsEleven > this.playerScoreAceIsEleven )
+				else if( BestScore(this.dealerScoreAceIsOne, this.dealerScoreAceIsEleven) > BestScore(this.playerScoreAceIsOne, this.playerScoreAceIsEleven) )
 				{
 					RemoveChoices();
 					state = State.GameLost;
 					stateTime = PirateAdventureGameScreenBlackjack.StateTimeDelayInMS;
 				}
-				else if( this.dealerScoreAceIsEleven <= PirateAdventureGameScreenBlackjack.MaxCardsValue && this.dealerScoreAceIsOne == this.playerScoreAceIsOne )
+				else if( BestScore(this.dealerScoreAceIsOne, this.dealerScoreAceIsEleven) == BestScore(this.playerScoreAceIsOne, this.playerScoreAceIsEleven) )
 				{
 					RemoveChoices();
 					state = State.GameDraw;
