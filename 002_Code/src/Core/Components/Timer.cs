@@ -24,7 +24,7 @@ namespace _Core
       time -= gameTime.ElapsedGameTime.Milliseconds;
       if (time <= 0)
       {
-        time = Math.Abs(time) + delayInMs;
+        time += delayInMs;
         return true;
       }
       return false;
