@@ -1202,7 +1202,7 @@ namespace _Core
             List<Rectangle> ret = new List<Rectangle>();
             List<Point> surroundingPoints = new List<Point>();
 
-            Point posTile = WorldToMap(playerPointer.e.Position);
+            Point posTile = entityMapPosition;
             SpatialHelper.GetSurroundingEightPoints(posTile.X, posTile.Y, surroundingPoints);
 
             int obstacleMask = 1;
@@ -1581,15 +1581,15 @@ namespace _Core
         private void MapTilesFromRectangle(Rectangle rect, List<Point> tiles)
         {
             Point min = WorldToMap(Temp.Vector2(rect.X, rect.Y));
-            Point max = WorldToMap(Temp.Vector2(rect.X + rect.Width, rect.Y + rect.Height));
+            Point max = WorldToMap(Temp.Vector2(rect.X + rect.Width - 1, rect.Y + rect.Height - 1));
             if (min.Equals(max))
             {
                 tiles.Add(min);
                 return;
             }
-            for (int i = min.X; i < max.X; ++i)
+            for (int i = min.X; i <= max.X; ++i)
             {
-                for (int j = min.Y; j < max.Y; ++j)
+                for (int j = min.Y; j <= max.Y; ++j)
                 {
                     if (InMap(i, j))
                         tiles.Add(new Point(i, j));
