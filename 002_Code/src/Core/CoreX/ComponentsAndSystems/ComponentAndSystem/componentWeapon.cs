@@ -154,6 +154,10 @@ namespace _Core
             {
                 weaponKeys.Add(key);
                 ammo.Add(0);
+                if (HasWeapon())
+                {
+                    ammo[currentWeaponIndex] += ammoInClip;
+                }
 
                 // on first weapon just get the current weapon and move on
                 currentWeaponIndex = weaponKeys.Count - 1;
@@ -171,6 +175,7 @@ namespace _Core
 
         private void ChangeWeapon(int direction)
         {
+            ammo[currentWeaponIndex] += ammoInClip;
             currentWeaponIndex += direction;
 
             if (currentWeaponIndex < 0)
@@ -183,6 +188,8 @@ namespace _Core
             }
 
             ChangeWeapon();
+            ammoInClip = Math.Min(clipCapacity, ammo[currentWeaponIndex]);
+            ammo[currentWeaponIndex] -= ammoInClip;
         }
 
         private void ChangeWeapon()
