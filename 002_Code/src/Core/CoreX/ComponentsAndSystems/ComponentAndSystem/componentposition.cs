@@ -29,7 +29,10 @@ namespace _Core
 
         public override Vector2 GetDirection()
         {
-            return Vector2.Normalize(varStartPoint - varTarget);
+            Vector2 delta = direction ? varTarget - varStartPoint : varStartPoint - varTarget;
+            if (delta == Vector2.Zero)
+                return Vector2.Zero;
+            return Vector2.Normalize(delta);
         }
 
         public override bool IsMoving()
