@@ -1118,11 +1118,11 @@ namespace _Core
         }
         public bool IsAllyTrooper()
         {
-            return Flags.Get(EntityFlag.IsAllyTrooper) || Flags.Get(EntityFlag.IsAllyCivilian) || Flags.Get(EntityFlag.IsPlayer);
+            return Flags.Get(EntityFlag.IsAllyTrooper);
         }
         public bool IsAllyCivilian()
         {
-            return Flags.Get(EntityFlag.IsAllyTrooper) || Flags.Get(EntityFlag.IsAllyCivilian) || Flags.Get(EntityFlag.IsPlayer);
+            return Flags.Get(EntityFlag.IsAllyCivilian);
         }
         public bool IsEnemy()
         {
