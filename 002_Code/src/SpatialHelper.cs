@@ -511,7 +511,7 @@ namespace _Core
             bool neg = false;
             int start = 0;
 
-            if (s[0] == '-')
+            if (totalDigits > 0 && s[0] == '-')
             {
                 neg = true;
                 start = 1;
