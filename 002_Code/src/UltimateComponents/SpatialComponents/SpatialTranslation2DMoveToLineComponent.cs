@@ -47,6 +47,7 @@ namespace _Core
 			direction.Normalize();
 																		}
 		public override void SetDirection(Vector2 dir)					{ direction 	    = dir;	
+			destination				= EntityOwner.Position + dir;
 			distanceTravelledMax	= direction.Length();
 			distanceTravelled		= 0;
 			direction.Normalize();
