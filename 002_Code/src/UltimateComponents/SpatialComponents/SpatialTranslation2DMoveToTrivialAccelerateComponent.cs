@@ -24,7 +24,7 @@ namespace _Core
 				direction.Y		+= EntityOwner.Position.Y < destination.Y ? speed : -speed;
 				direction.X		= MathHelper.Clamp(direction.X, -this.speed, this.speed);
 				direction.Y		= MathHelper.Clamp(direction.Y, -this.speed, this.speed);
-				Vector2 newPos 	= EntityOwner.Position + direction;
+				Vector2 newPos 	= EntityOwner.Position + direction * (float)gameTime.ElapsedGameTime.TotalSeconds;
 					
 				if(EntityOwner.CanMoveTo(newPos)){						
 					EntityOwner.Position = newPos;
