@@ -34,11 +34,12 @@ namespace _Core
 		public override void StopMoving()
 		{
 			path.Clear();
+			destination				= EntityOwner.Position;
 		}
 		
 		public override bool IsMoving()
 		{
-			return 0 != path.Count;
+			return 0 != path.Count || EntityOwner.Position != destination;
 		}
 		
 		public override void Update(GameTime gameTime)
