@@ -96,7 +96,7 @@ namespace _Core
                 do{
                     targetPosition.X = entity.Position.X - offset + GameBase.ptr.Rand.GetFloat(offset * 2f);
                     targetPosition.Y = entity.Position.Y - offset + GameBase.ptr.Rand.GetFloat(offset * 2f);
-                } while (false == SpatialHelper.IsOnScreen(targetPosition));
+                } while (false == SpatialHelper.IsOnScreen(targetPosition) && SpatialHelper.IsOnScreen(entity.Position));
                 
                 entity.PositionOfInterest = targetPosition;
                 entity.MoveTo(targetPosition, entity.Speed);
@@ -125,7 +125,7 @@ namespace _Core
                 {
                     targetPosition.X = entity.Position.X - offset + GameBase.ptr.Rand.GetFloat(offset * 2f);
                     targetPosition.Y = entity.Position.Y - offset + GameBase.ptr.Rand.GetFloat(offset * 2f);
-                } while (false == SpatialHelper.IsOnScreen(targetPosition));
+                } while (false == SpatialHelper.IsOnScreen(targetPosition) && SpatialHelper.IsOnScreen(entity.Position));
 
                 entity.PositionOfInterest = targetPosition;
                 entity.MoveToInterpolate(targetPosition, (int)entity.Speed);
@@ -244,6 +244,8 @@ namespace _Core
                     entity.SetAnimation("throw_projectile");
                 }
             }
+            else
+                entity.SetFsmState(FsmEvent.EnemyMoveToAttackTarget);
         }
     }
 
