@@ -256,6 +256,12 @@ namespace _Core
                 writer.WriteLine((int)VariantType.BOOL);
                 writer.WriteLine(GetBool());
             }
+            else
+            {
+                // a type line that Read skips past, then one value line
+                writer.WriteLine(-1);
+                writer.WriteLine(val);
+            }
         }
     }
 }
