@@ -36,6 +36,7 @@ namespace _Core
         public UIButtonInputHandler(Vector2 position, string text, EventHandler eventHandler, int _fadeTime, FontType _font)
         {
             font = _font;
+            playerIndex = GameBase.ptr.InputState.ActivePlayerIndex();
             Set(position, text, eventHandler, _fadeTime);
         }
 
