@@ -115,6 +115,8 @@ namespace _Core
         public void Clear()
         {
             entityManager.Clear();
+            items.Clear();
+            selection = -1;
         }
 
         #endregion
@@ -136,6 +138,7 @@ namespace _Core
             {
                 UnhighlightAll();
                 entityManager[selectionIndex].UiState = UiState.Highlighted;
+                selection = selectionIndex;
             }
         }
 
@@ -146,7 +149,7 @@ namespace _Core
 
         private void OnChangeSelection(int dir)
         {
-            if (entityManager.Count > 1)
+            if (entityManager.Count > 0)
             {
                 int unhighlight = selection;
 
