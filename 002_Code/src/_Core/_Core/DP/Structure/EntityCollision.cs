@@ -22,13 +22,13 @@ namespace _Core
             var closestX = Temp.Vector2(MathHelper.Clamp(Position.X, rectangle.Left, rectangle.Right), MathHelper.Clamp(Position.Y, rectangle.Top, rectangle.Bottom));
             var distance = Position - closestX;
             var distanceSquared = distance.LengthSquared();
-            return (distanceSquared > 0) && (distanceSquared < radius * radius);
+            return distanceSquared < radius * radius;
         }
 
         public bool Intersects(Circle circle)
         {
             var distance = Vector2.Distance(Position, circle.Position);
-            return distance < radius;
+            return distance < radius + circle.radius;
         }
 
         public static Circle Zero()
@@ -163,6 +163,7 @@ namespace _Core
         {
             ToLineList(Temp.ListLine);
             Vector2 result = line.from;
+            float closest = float.MaxValue;
 
             foreach (var child in Temp.ListLine)
             {
@@ -174,9 +175,10 @@ namespace _Core
 
                     Vector2 origin = line.from - pos;
 
-                    if (origin.Length() < (line.from - result).Length())
+                    if (origin.Length() < closest)
                     {
                         result = pos;
+                        closest = origin.Length();
                     }
                 }
             }
