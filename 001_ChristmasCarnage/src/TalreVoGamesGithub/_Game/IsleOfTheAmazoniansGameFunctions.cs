@@ -187,7 +187,7 @@ namespace _Game
 
 				if (actions.Contains(PirateAdventureAction.FoundConquistadorsHelmet))
 				{
-					AddChoice("Give helmet to girl", Buttons.A, IsleOfTheAmazoniansSecludedLagoonSpeakToGirlSuccess);
+					AddChoice("Give helmet to girl", Buttons.Y, IsleOfTheAmazoniansSecludedLagoonSpeakToGirlSuccess);
 				}
 			}
 
@@ -409,7 +409,7 @@ namespace _Game
 
 				if (actions.Contains(PirateAdventureAction.FoundFineShoes))
 				{
-					AddChoice("Give shoes to girl", Buttons.A, IsleOfTheAmazoniansArmorySpeakToGirlSuccess);
+					AddChoice("Give shoes to girl", Buttons.Y, IsleOfTheAmazoniansArmorySpeakToGirlSuccess);
 				}
 			}
 
