@@ -197,6 +197,12 @@ namespace Games.Tests
                 }, 900));
                 Assert.True(fired);
                 Assert.True((int)Get(game, "numEnemiesDestroyed") > 0);
+
+                // a robot that speeds up towards the player gains its speed over a second, not every frame
+                run.Pad.SetRightStick(Vector2.Zero);
+                Entity robot = Enemy("berzerk_robot_move_accelerate", new Vector2(100, 100));
+                run.Step(10);
+                Assert.True((robot.Position - new Vector2(100, 100)).Length() < 10);
             }
         }
 
@@ -392,6 +398,15 @@ namespace Games.Tests
                 EntityFactory.Create("ExtraLife", player.entity.Position, 0, new Vector2(35, 37));
                 run.Step(2);
                 Assert.Equal(4, player.entity.HitPoints);
+
+                // triple fire: three shots, all the way the stick points
+                player.OnPowerUp(PowerUp.TripleFire, 10000);
+                run.Pad.SetRightStick(new Vector2(1, 0));
+                Assert.True(run.StepUntil(() => Manager(4).Exists(b => b.Name == "player_projectile"), 60));
+                run.Pad.SetRightStick(Vector2.Zero);
+                List<Entity> shots = Manager(4).FindAll(b => b.Name == "player_projectile");
+                Assert.True(shots.Count >= 3);
+                Assert.All(shots, b => Assert.True(Math.Cos(b.Rotation) > 0.99));
             }
         }
 

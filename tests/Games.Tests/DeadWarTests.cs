@@ -201,9 +201,15 @@ namespace Games.Tests
 
                 // the weapons bought, the last one in hand; A / D switch, and the HUD follows
                 Assert.Same(Db("weapon_shotgun"), player.CurrentWeaponVariantContainer());
+                run.PressKey(Keys.S);
+                int shotgunAmmo = player.AmmoInClip() + player.TotalAmmo();
                 run.PressKey(Keys.A);
                 Assert.Same(Db("weapon_pistol"), player.CurrentWeaponVariantContainer());
                 Assert.Same(Db("weapon_pistol"), Get(run.ActiveScreen, "currentWeaponVariantContainer"));
+                // a switch refills no clip for free: the shotgun's shot is still missing when it comes back
+                run.PressKey(Keys.D);
+                Assert.Equal(shotgunAmmo, player.AmmoInClip() + player.TotalAmmo());
+                run.PressKey(Keys.A);
 
                 // orders: U wait, T follow
                 Entity trooper = Allies(mm).Find(e => e.Name == "trooper");
@@ -219,6 +225,7 @@ namespace Games.Tests
                 run.PressButton(Buttons.A);
                 Assert.True(mm.CurrentMap.IsRevealed(9, 2));
                 Assert.Equal(0, mm.CurrentMap.MapElement(MapLayer.Obstacle, 6, 3));
+                Assert.Equal(1, mm.CurrentMap.MapElement(MapLayer.Obstacle, 6, 4)); // the wall below the door stays
 
                 // aim with the right stick, fire with S: the zombies that come through the door fall
                 run.Pad.SetRightStick(new Vector2(1, 0));
@@ -474,6 +481,10 @@ namespace Games.Tests
                 for (int i = 1; i < path.Count; ++i)
                     Assert.Equal(0, map.LineOfSightNumPathfindingObstacleTiles(map.WorldToMap(path[i - 1]), map.WorldToMap(path[i]), false, 1));
                 Assert.Equal(2, map.MapElement(MapLayer.Obstacle, mm.Player.PositionTile)); // the mover's own mark is put back
+
+                // a mover on the path walks it to its very end
+                mm.Player.MoveToWaypoints(mm.Player.Speed, mm.PathFinder.FindPath(mm.Player.PositionTile, end, 1));
+                Assert.True(run.StepUntil(() => mm.Player.Position == map.MapToWorld(end, true)));
             }
         }
 

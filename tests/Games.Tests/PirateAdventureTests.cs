@@ -177,6 +177,12 @@ namespace Games.Tests
                 Assert.Equal(50, Stats(game)[0]);
                 Assert.True(((System.Collections.IDictionary)Get(GameBase.ptr.AudioManager, "effects")).Contains("sounds/coins_dropping"));
 
+                // a gift has its own key beside Continue: the forum girl takes the bag for a combination piece
+                Actions(game).AddRange(new[] { PirateAdventureAction.IsleOfTheAmazoniansDialsMissionInProgress, PirateAdventureAction.FoundSnakeskinBag });
+                Go(run, "IsleOfTheAmazoniansForumSpeakToGirl");
+                run.PressKey(Keys.Up);
+                Assert.Contains(PirateAdventureAction.FoundAmazonIslandCombination3, Actions(game));
+
                 foreach (PirateAdventureAction action in Enum.GetValues(typeof(PirateAdventureAction)))
                     Actions(game).Add(action);
                 run.PressKey(Keys.I);
@@ -512,7 +518,7 @@ namespace Games.Tests
                 Assert.Equal(11, (int)Call(table, "CardValueAceIsEleven", 1));
 
                 // state, then player and dealer scores (ace as 1 / ace as 11), a pot of 50
-                string[] rounds = { "PlayerTurn 22 22 0 0", "DealerTurn 18 18 22 22", "DealerTurn 18 18 19 19", "DealerTurn 8 18 8 18", "DealerTurn 18 18 18 18" };
+                string[] rounds = { "PlayerTurn 22 22 0 0", "DealerTurn 18 18 22 22", "DealerTurn 18 18 19 19", "DealerTurn 8 18 8 18", "DealerTurn 18 18 18 18", "DealerTurn 16 26 17 17", "DealerTurn 7 17 17 17" };
                 string[] scores = { "playerScoreAceIsOne", "playerScoreAceIsEleven", "dealerScoreAceIsOne", "dealerScoreAceIsEleven" };
                 FieldInfo state = table.GetType().GetField("state", Any);
                 List<string> outcomes = new List<string>();
@@ -529,7 +535,7 @@ namespace Games.Tests
                     Assert.True(run.StepUntil(() => Choices(table).Contains("Play again"), Second));
                     outcomes.Add(state.GetValue(table) + " " + Stats(game)[0]);
                 }
-                Assert.Equal(new[] { "GameLost 500", "GameWon 600", "GameLost 500", "GameDraw 550", "GameDraw 550" }, outcomes);
+                Assert.Equal(new[] { "GameLost 500", "GameWon 600", "GameLost 500", "GameDraw 550", "GameDraw 550", "GameLost 500", "GameDraw 550" }, outcomes);
             }
         }
 
