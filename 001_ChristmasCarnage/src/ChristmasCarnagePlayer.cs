@@ -166,13 +166,13 @@ namespace _Game
       Vector2 dir = Vector2.Zero;
       GamePadState gamepadState = input.CurrentGamePadStates[(int)playerIndex];
 
-      Vector2 pluggy = Vector2.Zero;
-      pluggy.X = gamepadState.ThumbSticks.Right.X;
-      pluggy.Y = -gamepadState.ThumbSticks.Right.Y;
+      Vector2 rightStick = Vector2.Zero;
+      rightStick.X = gamepadState.ThumbSticks.Right.X;
+      rightStick.Y = -gamepadState.ThumbSticks.Right.Y;
 
-      if (pluggy != Vector2.Zero)
+      if (rightStick != Vector2.Zero)
       {
-        dir = SpatialHelper.AngleToVector((float)Math.Atan2(pluggy.Y, pluggy.X));
+        dir = SpatialHelper.AngleToVector((float)Math.Atan2(rightStick.Y, rightStick.X));
         dir.Normalize();
       }
 

@@ -355,13 +355,13 @@ namespace _Game
 
         public override bool HandleInput(InputState input)
         {
-            PlayerIndex foo;
+            PlayerIndex playerIndex;
 
             if (entityManagerStart.Count > 0)
             {
-                if (input.IsNewButtonPress(Buttons.Start, null, out foo))
+                if (input.IsNewButtonPress(Buttons.Start, null, out playerIndex))
                 {
-                    input.SetActivePlayerIndex(foo);
+                    input.SetActivePlayerIndex(playerIndex);
                     entityManagerStart.Clear();
                     InitMenu();
                     return true;
