@@ -131,7 +131,7 @@ namespace _Core
                                        float currentAngle, float turnSpeed)
         {
             if (0f == turnSpeed)
-                return 0f;
+                return currentAngle;
 
             if (Single.IsNaN(currentAngle) || Single.IsInfinity(currentAngle) || turnSpeed <= 0f)
             {

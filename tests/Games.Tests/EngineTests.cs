@@ -258,6 +258,8 @@ namespace Games.Tests
             Assert.Null(SpatialHelper.GetNearest(Vector2.Zero, (EntityManager)null));
             Assert.True(SpatialHelper.WithinRange(Vector2.Zero, new Vector2(30, 40), 50.01f));
             Assert.False(SpatialHelper.WithinRange(Vector2.Zero, new Vector2(30, 40), 50f));
+            // an entity that cannot turn keeps its heading
+            Assert.Equal(1f, SpatialHelper.TurnToFace(Vector2.Zero, Vector2.UnitY, 1f, 0f));
 
             // a shot hits the entity nearest its muzzle, never a hidden one
             VariantContainer db = new VariantContainer();
